@@ -22,8 +22,7 @@ namespace Pelmevex
         public ClientApiJson(JObject config)
         {
             // The config is handed to the native client as JSON text.
-            string s = JsonConvert.SerializeObject(config);
-            pelmevex = new Pelmevex.CLI.ClientApi(s);
+            pelmevex = new Pelmevex.CLI.ClientApi(JsonConvert.SerializeObject(config));
         }
 
         public JArray QueryNode(string path)
